@@ -401,7 +401,8 @@ namespace GARRETRA.Tasks.ItrmGallery
 
         /// <summary>
         /// Maps saved graph device text back to the enum. Both ActiveXImage and GarretraActiveXImage
-        /// give GarretraActiveXImage, and the two Java image names likewise give GarretraJavaImage. The match
+        /// give GarretraActiveXImage, and the two Java image names likewise give GarretraJavaImage. The
+        /// names the tasks page stores, activex, java and pngMagick, give their own members. The match
         /// is case-sensitive, so, for example, png falls to the default and returns ActiveX.
         /// </summary>
         GarretraGraphDevice ConvertToGarretraGraphDevice(string value)
@@ -426,6 +427,12 @@ namespace GARRETRA.Tasks.ItrmGallery
                     return GarretraGraphDevice.GarretraEmf;
                 case "Png":
                     return GarretraGraphDevice.Png;
+                case "activex":
+                    return GarretraGraphDevice.activex;
+                case "java":
+                    return GarretraGraphDevice.java;
+                case "pngMagick":
+                    return GarretraGraphDevice.pngMagick;
                 default:
                     return GarretraGraphDevice.ActiveX;
             }

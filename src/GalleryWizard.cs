@@ -1325,7 +1325,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// Returns everything before the last slash, so /a/b/map1 gives /a/b. A string with no
         /// slash makes LastIndexOf return -1 and Substring throw.
         /// </summary>
-        private string RemoveMapName(string dataPathIncludingMapName)
+        internal static string RemoveMapName(string dataPathIncludingMapName)
         {
             string dataWithoutMapName = "";
             dataWithoutMapName = dataPathIncludingMapName.Substring(0, dataPathIncludingMapName.LastIndexOf("/"));
@@ -1337,7 +1337,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// Returns the part after the last slash. For /a/b/map1, sourceSize is 9, the prefix /a/b
         /// has length 4, myStringLength is 5, and Substring(5, 4) gives map1.
         /// </summary>
-        private string RemoveMapPath(string dataPathIncludingMapName)
+        internal static string RemoveMapPath(string dataPathIncludingMapName)
         {
             string mapFileNameOnly = "";
             string dataWithoutMapName = "";
@@ -1356,7 +1356,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// variable, and inserts a syserr check before each libname _egimle clear. Other lines pass
         /// through with CRLF endings.
         /// </summary>
-        private string ReformatInfoMapDataStep(string originalDataStepCode, int infoMapNumber, bool useAggregatedDataItems)
+        internal static string ReformatInfoMapDataStep(string originalDataStepCode, int infoMapNumber, bool useAggregatedDataItems)
         {
             StringBuilder theReturn = new StringBuilder();
 
