@@ -139,6 +139,10 @@ namespace ITRMGallery.Tests
                     GalleryWizard wizard = OpenOnTasksPage(host);
                     typeof(GalleryWizard).GetMethod("OnHelp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wizard, null);
                     wizard.Close();
+                    ManageUserDefinedValuesForm dialog = new ManageUserDefinedValuesForm();
+                    dialog.Show();
+                    Find<Button>(dialog, "uiHelpButton").PerformClick();
+                    dialog.Close();
                 });
             }
             finally
@@ -146,6 +150,7 @@ namespace ITRMGallery.Tests
                 Console.SetOut(console);
             }
             Assert.Contains("custom itrm_gallerytask.chm itrm_gallerytask.chm::/taskhelp/ITRM_GalleryTask_Options.html", output.ToString());
+            Assert.Contains("custom itrm_gallerytask.chm itrm_gallerytask.chm::/taskhelp/ITRM_GalleryTask_UDValues.html", output.ToString());
             Assert.Equal("/opt/host/help", SASHost.HelpFilePath);
             Assert.Equal("host.chm", SASHost.HelpFileName);
         }
