@@ -525,6 +525,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_CICS, _shippedIBMSMF_CICSList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_JOBS, _shippedIBMSMF_JOBSList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_TSO, _shippedIBMSMF_TSOList);
+			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_OMVS, _shippedIBMSMF_OMVSList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFGoalModeService, _shippedIBMSMF_RMFGoalMoadServiceList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFDevice, _shippedIBMSMF_RMFDeviceList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFProcessor, _shippedIBMSMF_RMFProcessorList);
@@ -853,8 +854,13 @@ namespace GARRETRA.Tasks.ItrmGallery
 
 			uiTaskListView.Items.Clear();
 
-			// A new image list is made for each rebuild and shared by the large and small views.
-			// It is keyed by the same string used as each row's ImageKey.
+			// A new image list is made for each rebuild and shared by the large and small views,
+			// and the one it replaces is disposed. It is keyed by the same string used as each
+			// row's ImageKey.
+			if (uiTaskListView.SmallImageList != null)
+			{
+				uiTaskListView.SmallImageList.Dispose();
+			}
 			ImageList imgs = new ImageList();
 			uiTaskListView.LargeImageList = imgs;
 			uiTaskListView.SmallImageList = imgs;

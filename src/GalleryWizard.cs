@@ -565,7 +565,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 
                     XmlDocument getFolderTreeReturnXMLDoc = new XmlDocument();
                     string getFolderTreeXML = string.Format("<SoftwareComponent Id=\"{0}\"><SoftwareTrees search=\"@Name='{1}' and @PublicType='Folder'\"/></SoftwareComponent>",
-                                                            foundBIPId, rootFolder);
+                                                            foundBIPId, XmlEscape(rootFolder));
                     // Finds the root folder by name among the component's SoftwareTrees, and the
                     // first Tree in the reply is taken.
                     omiconnection.GetMetadata(getFolderTreeXML,
@@ -599,7 +599,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                         // tree's id, so a folder with the same name elsewhere does not match.
                         getSecondLevelXML.Append("<Options><XMLSelect search=\"*");
                         getSecondLevelXML.Append(string.Format("[@Name='{0}' and (@PublicType='Folder' or @PublicType=:'Folder.')]",
-                                                 parsedPath[parsedPath.Length - 1]));
+                                                 XmlEscape(parsedPath[parsedPath.Length - 1])));
 
                         if (parsedPath.Length == 3)
                         {
@@ -614,11 +614,11 @@ namespace GARRETRA.Tasks.ItrmGallery
                             // the root's id; the loop covers indexes from Length-3 down to 2, here
                             // only A.
                             getSecondLevelXML.Append(string.Format("[ParentTree/Tree[@Name='{0}' and @PublicType='Folder']",
-                                                     parsedPath[parsedPath.Length - 2]));
+                                                     XmlEscape(parsedPath[parsedPath.Length - 2])));
                             for (int i = parsedPath.Length - 3; i > 1; i--)
                             {
                                 getSecondLevelXML.Append(string.Format("/ParentTree/Tree[@Name='{0}' and @PublicType='Folder']",
-                                                         parsedPath[i]));
+                                                         XmlEscape(parsedPath[i])));
                             }
                             getSecondLevelXML.Append(string.Format("/ParentTree/Tree[@Id='{0}']]\"/>",
                                                      foundRootFolderSRV_name));
@@ -784,19 +784,19 @@ namespace GARRETRA.Tasks.ItrmGallery
             // macro variable and the stored attribute agree.
             if (_settings.UseSuppliedAuthor)
             {
-                theMasterCode.Append(string.Format("%let ReportAuthor=%str({0});\r\n", _settings.SuppliedAuthor));
+                theMasterCode.Append(string.Format("%let ReportAuthor=%nrstr({0});\r\n", QuoteForGARRETRACode(_settings.SuppliedAuthor)));
             }
             else
             {
-                theMasterCode.Append(string.Format("%let ReportAuthor=%str({0});\r\n", GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName));
+                theMasterCode.Append(string.Format("%let ReportAuthor=%nrstr({0});\r\n", QuoteForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName)));
             }
-            theMasterCode.Append(string.Format("%let ScheduleFrequency=%str({0});\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule));
-            theMasterCode.Append(string.Format("%let DomainCategory=%str({0});\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory));
-            theMasterCode.Append(string.Format("%let DomainSubcategory=%str({0});\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory));
+            theMasterCode.Append(string.Format("%let ScheduleFrequency=%nrstr({0});\r\n", QuoteForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule)));
+            theMasterCode.Append(string.Format("%let DomainCategory=%nrstr({0});\r\n", QuoteForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory)));
+            theMasterCode.Append(string.Format("%let DomainSubcategory=%nrstr({0});\r\n", QuoteForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory)));
 
             StringBuilder tmpKeywordString = new StringBuilder();
             // Keywords are joined with commas and no trailing comma: sales and west give
-            // sales,west, and an empty list gives an empty %str().
+            // sales,west, and an empty list gives an empty %nrstr().
             for (int i = 0; i < GalleryTaskModel.GalleryTaskState.GalleryReportKeywordsList.Count; i++)
             {
                 tmpKeywordString.Append(GalleryTaskModel.GalleryTaskState.GalleryReportKeywordsList[i]);
@@ -805,7 +805,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                     tmpKeywordString.Append(",");  // dlm between keywords
                 }
             }
-            theMasterCode.Append(string.Format("%let Keywords=%str({0});\r\n", tmpKeywordString));
+            theMasterCode.Append(string.Format("%let Keywords=%nrstr({0});\r\n", QuoteForGARRETRACode(tmpKeywordString.ToString())));
 
             // Names lose ; ' " and %, and spaces become underscores, so Q1 'Sales' 50% becomes
             // Q1_Sales_50. These %let values use the live project and flow names, while the
@@ -815,7 +815,7 @@ namespace GARRETRA.Tasks.ItrmGallery
             theMasterCode.Append(string.Format("%let GalleryTask=%str({0});\r\n", CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName))));
             // ExpireAfter is written without %str, as the aging period's ToString text.
             theMasterCode.Append(string.Format("%let ExpireAfter={0};\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod.ToString()));
-            theMasterCode.Append(string.Format("%let Description=%str({0});\r\n", GalleryTaskModel.GalleryTaskState.GalleryTaskDescription));
+            theMasterCode.Append(string.Format("%let Description=%nrstr({0});\r\n", QuoteForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
 
             StringBuilder theDataPath = new StringBuilder();
             StringBuilder theDataSource = new StringBuilder();
@@ -1078,42 +1078,42 @@ namespace GARRETRA.Tasks.ItrmGallery
                                 {
                                     theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                        extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                       _settings.SuppliedAuthor));
+                                                                       XmlEscape(_settings.SuppliedAuthor)));
                                 }
                                 else
                                 {
                                     theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                        extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                       GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName));
+                                                                       XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName)));
                                 }
                                 break;
                             case "DataPath":
                                 theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                    extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                   theDataPath));
+                                                                   XmlEscape(theDataPath.ToString())));
                                 break;
                             case "DataSource":
                                 theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                    extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                   theDataSource));
+                                                                   XmlEscape(theDataSource.ToString())));
                                 break;
                             case "ScheduleFrequency":
                                 theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                    extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                   GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule));
+                                                                   XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule)));
                                 break;
                             case "DomainCategory":
                                 theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                    extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                   GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory));
+                                                                   XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory)));
                                 break;
                             case "DomainSubcategory":
                                 theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", 
                                                                    extNodes[extInt].Attributes["Id"].InnerText, 
-                                                                   GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory));
+                                                                   XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory)));
                                 break;
                             case "Keywords":
-                                theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", extNodes[extInt].Attributes["Id"].InnerText, tmpKeywordString));
+                                theExtensions.Append(string.Format("<Extension Id=\"{0}\" Value=\"{1}\" />", extNodes[extInt].Attributes["Id"].InnerText, XmlEscape(tmpKeywordString.ToString())));
                                 break;
                             // Project, ProcessFlow and GalleryTask values get the same character
                             // removal and underscore replacement as the %let lines, then XML
@@ -1210,22 +1210,22 @@ namespace GARRETRA.Tasks.ItrmGallery
 
                     if (_settings.UseSuppliedAuthor)
                     {
-                        mxlCode.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", _settings.SuppliedAuthor));
+                        mxlCode.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", XmlEscape(_settings.SuppliedAuthor)));
                     }
                     else
                     {
-                        mxlCode.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName));
+                        mxlCode.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName)));
                     }
 
-                    mxlCode.Append(string.Format("<Extension Name=\"DomainCategory\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory));
-                    mxlCode.Append(string.Format("<Extension Name=\"DomainSubcategory\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory));
-                    mxlCode.Append(string.Format("<Extension Name=\"ScheduleFrequency\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule));
-                    mxlCode.Append(string.Format("<Extension Name=\"Keywords\" Value=\"{0}\" />", tmpKeywordString));
+                    mxlCode.Append(string.Format("<Extension Name=\"DomainCategory\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory)));
+                    mxlCode.Append(string.Format("<Extension Name=\"DomainSubcategory\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory)));
+                    mxlCode.Append(string.Format("<Extension Name=\"ScheduleFrequency\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule)));
+                    mxlCode.Append(string.Format("<Extension Name=\"Keywords\" Value=\"{0}\" />", XmlEscape(tmpKeywordString.ToString())));
                     mxlCode.Append(string.Format("<Extension Name=\"Project\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskProjectName)))));
                     mxlCode.Append(string.Format("<Extension Name=\"ProcessFlow\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskProcessFlowName)))));
                     mxlCode.Append(string.Format("<Extension Name=\"GalleryTask\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)))));
-                    mxlCode.Append(string.Format("<Extension Name=\"DataPath\" Value=\"{0}\" />", theDataPath));
-                    mxlCode.Append(string.Format("<Extension Name=\"DataSource\" Value=\"{0}\" />", theDataSource));
+                    mxlCode.Append(string.Format("<Extension Name=\"DataPath\" Value=\"{0}\" />", XmlEscape(theDataPath.ToString())));
+                    mxlCode.Append(string.Format("<Extension Name=\"DataSource\" Value=\"{0}\" />", XmlEscape(theDataSource.ToString())));
                     mxlCode.Append(string.Format("<Extension Name=\"ExpireAfter\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod.ToString()));
 
                     mxlCode.Append(string.Format("</Extensions>"));
@@ -1375,14 +1375,15 @@ namespace GARRETRA.Tasks.ItrmGallery
             while (srd.Peek() != -1)
             {
                 thisLine = srd.ReadLine();
-                // Lines after the libname line are skipped up to and including the first one that
-                // contains a semicolon, so the statement's original options are dropped.
+                // Unless the libname line holds its semicolon, lines after it are skipped up to and
+                // including the first one that contains a semicolon, so the statement's original
+                // options are dropped.
                 if (thisLine.Contains("libname _egimle sasioime"))
                 {
-                    bool foundBlockEnd = false;
+                    bool foundBlockEnd = thisLine.Contains(";");
 
                     // just walk until we add up all the options on this statement....
-                    while (!foundBlockEnd)
+                    while (!foundBlockEnd && srd.Peek() != -1)
                     {
                         thisLine = srd.ReadLine();
                         if (thisLine.Contains(";"))
@@ -1460,14 +1461,17 @@ namespace GARRETRA.Tasks.ItrmGallery
                 if (thisLine.Contains("ODS HTML "))
                 {
                     bool foundBlockEnd = false;
-                    while (!foundBlockEnd)
+                    while (!foundBlockEnd && thisLine != null)
                     {
-                        CapturedStatement += thisLine;
-                        thisLine = srd.ReadLine();
                         if (thisLine.Contains(";"))
                         {
                             CapturedStatement = CapturedStatement + thisLine + "\r\n";
                             foundBlockEnd = true;
+                        }
+                        else
+                        {
+                            CapturedStatement += thisLine;
+                            thisLine = srd.ReadLine();
                         }
                     }
                 }
@@ -1478,8 +1482,8 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// <summary>
         /// Strips parts of the already escaped program in five passes: block comments, the ODS HTML
         /// options before PARAMETERS=, the enterpriseguide macro wrapper, the
-        /// _eg_conditional_dropds macro, and the run-guard lines. Each pass restarts its search at
-        /// index 0 after every removal.
+        /// _eg_conditional_dropds macro, and the run-guard lines. Each pass restarts its search
+        /// after every removal.
         /// </summary>
         private string ITRMCleanGARRETRACode(string text)
         {
@@ -1508,16 +1512,23 @@ namespace GARRETRA.Tasks.ItrmGallery
 
             // now remove if there happen to be any parameters passed into an ODS HTML statement.....
             finished = false;
+            int odsSearchStart = 0;
             while (!finished)
             {
                 // For ODS HTML FILE=a PARAMETERS=(x); the text from ODS HTML up to PARAMETERS= is
-                // removed, leaving %let GTILEPARAMETERS=(x);. The pass stops at the first ODS HTML
-                // that has no PARAMETERS= after it.
-                int odsStart = text.IndexOf("ODS HTML ",0);
+                // removed, leaving %let GTILEPARAMETERS=(x);. An ODS HTML whose next PARAMETERS=
+                // lies past the following ODS HTML is passed over, and the pass stops at the first
+                // ODS HTML that has no PARAMETERS= after it.
+                int odsStart = text.IndexOf("ODS HTML ",odsSearchStart);
                 if (odsStart != -1)
                 {
                     int parametersStart = text.IndexOf("PARAMETERS=",odsStart);
-                    if(parametersStart != -1)
+                    int nextOdsStart = text.IndexOf("ODS HTML ",odsStart + 1);
+                    if (parametersStart != -1 && nextOdsStart != -1 && nextOdsStart < parametersStart)
+                    {
+                        odsSearchStart = nextOdsStart;
+                    }
+                    else if(parametersStart != -1)
                     {
                         text = text.Remove(odsStart, (parametersStart - odsStart));
                         // Replace works on the whole text, so a statement already turned into %let
@@ -1629,6 +1640,25 @@ namespace GARRETRA.Tasks.ItrmGallery
                 text = text.Replace("'", "");
                 text = text.Replace("\"", "");
                 text = text.Replace("%", "");
+            }
+
+            return text;
+        }
+
+        /// <summary>
+        /// Marks percent signs, quotes and parentheses with a percent sign, so that a %nrstr()
+        /// value keeps them as text and its macro triggers are not resolved: O'Brien (draft
+        /// becomes O%'Brien %(draft. Null or empty input is returned as is.
+        /// </summary>
+        private string QuoteForGARRETRACode(string text)
+        {
+            if (!string.IsNullOrEmpty(text))
+            {
+                text = text.Replace("%", "%%");
+                text = text.Replace("'", "%'");
+                text = text.Replace("\"", "%\"");
+                text = text.Replace("(", "%(");
+                text = text.Replace(")", "%)");
             }
 
             return text;

@@ -29,7 +29,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GalleryGalleryTasksPage));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(KeywordSelector));
             this.uiBackPanel = new System.Windows.Forms.Panel();
             this.uiDeselectButton = new GARRETRA.SharedUI.Controls.GARRETRAImagePushButton();
             this.uiSelectButton = new GARRETRA.SharedUI.Controls.GARRETRAImagePushButton();

@@ -62,6 +62,11 @@ namespace GARRETRA.Tasks.ItrmGallery
         private List<string> _keywordsAvailableList;
         private List<string> _keywordsSelectedList;
         private ImageList _buttonImages;
+        /// <summary>
+        /// The view whose row is being dragged, set by its ItemDrag until the drag ends, so a drop
+        /// moves rows only when they come from the other view.
+        /// </summary>
+        private ListView _dragSourceListView;
         #endregion
 
         #region Properties
@@ -148,12 +153,15 @@ namespace GARRETRA.Tasks.ItrmGallery
         }
 
         /// <summary>
-        /// The drag data is not read. A drop here moves whatever is currently selected in the
-        /// selected view.
+        /// The drag data is not read. A drop of a drag that started in the selected view moves
+        /// whatever is currently selected there.
         /// </summary>
         private void uiKeywordsAvailableListView_DragDrop(object sender, DragEventArgs e)
         {
-            KeywordsExchangeItems(uiKeywordsSelectedListView, uiKeywordsAvailableListView);
+            if (_dragSourceListView == uiKeywordsSelectedListView)
+            {
+                KeywordsExchangeItems(uiKeywordsSelectedListView, uiKeywordsAvailableListView);
+            }
         }
 
         private void uiKeywordsAvailableListView_ItemDrag(object sender, ItemDragEventArgs e)
@@ -162,7 +170,9 @@ namespace GARRETRA.Tasks.ItrmGallery
             string itemData = e.Item.ToString();
 
             // Start the drag-and-drop operation allowing copy or move.
+            _dragSourceListView = uiKeywordsAvailableListView;
             this.DoDragDrop(itemData, DragDropEffects.Copy | DragDropEffects.Move);
+            _dragSourceListView = null;
         }
 
         /// <summary>
@@ -186,7 +196,10 @@ namespace GARRETRA.Tasks.ItrmGallery
 
         private void uiKeywordsSelectedListView_DragDrop(object sender, DragEventArgs e)
         {
-            KeywordsExchangeItems(uiKeywordsAvailableListView, uiKeywordsSelectedListView);
+            if (_dragSourceListView == uiKeywordsAvailableListView)
+            {
+                KeywordsExchangeItems(uiKeywordsAvailableListView, uiKeywordsSelectedListView);
+            }
         }
 
         private void uiKeywordsSelectedListView_ItemDrag(object sender, ItemDragEventArgs e)
@@ -195,7 +208,9 @@ namespace GARRETRA.Tasks.ItrmGallery
             string itemData = e.Item.ToString();
 
             // Start the drag-and-drop operation allowing copy or move.
+            _dragSourceListView = uiKeywordsSelectedListView;
             this.DoDragDrop(itemData, DragDropEffects.Copy | DragDropEffects.Move);
+            _dragSourceListView = null;
         }
 
         private void uiKeywordsSelectedListView_DragEnter(object sender, DragEventArgs e)

@@ -39,8 +39,8 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// </summary>
         private const string SETTINGS_FILE = "ITRMGallery.Config.xml";
         /// <summary>
-        /// True after any add, delete or import since the settings file was last written. Import
-        /// and export read it to ask whether to save first.
+        /// True after any add or delete since the settings file was last written. Import and export
+        /// read it to ask whether to save first.
         /// </summary>
         private bool _settingsChanged;
 
@@ -405,7 +405,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                 MessageBox.Show(this, Strings.ManageUserDefinedValuesForm_SettingsImported);
             }
             Cursor = Cursors.Default;
-            _settingsChanged = true;
+            _settingsChanged = false;
         }
 
         /// <summary>
@@ -590,7 +590,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GalleryGalleryTasksPage));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ManageUserDefinedValuesForm));
             System.Windows.Forms.TreeNode treeNode1 = new System.Windows.Forms.TreeNode("General");
             System.Windows.Forms.TreeNode treeNode2 = new System.Windows.Forms.TreeNode("Domain Category");
             System.Windows.Forms.TreeNode treeNode3 = new System.Windows.Forms.TreeNode("Domain Subcategory");

@@ -44,6 +44,7 @@ namespace ITRMGallery.Tests
             Assert.Equal("Busy 'CPU' & disk", document.GetAttribute("Desc"));
             string program = ((XmlElement)document.SelectSingleNode("Notes/TextStore")).GetAttribute("StoredText");
             Assert.Contains("%let GalleryTask=%str(CPU_Daily);", program);
+            Assert.Contains("%let Description=%nrstr(Busy %'CPU%' & disk);", program);
             Assert.Contains("mappath=\"&DataPath_1\"", program);
             Assert.DoesNotContain("/Shared Data/Maps/CPU Map", program);
             Assert.Contains("%RMPkgEnd(&LargeDev, &Project, &ProcessFlow, &GalleryTask);", program);
@@ -56,19 +57,54 @@ namespace ITRMGallery.Tests
         }
 
         [Fact]
+        public void FinishCapturesAOneLineOdsHtmlStatementAndEscapesTheCategory()
+        {
+            TestHost host = new TestHost(doc =>
+            {
+                XmlNode code = doc.SelectSingleNode("//Task[@Id='101']/Code");
+                code.InnerText = code.InnerText.Replace("ODS HTML FILE=\"cpubusy.html\"\n    STYLE=Statistical;",
+                                                        "ODS HTML FILE=\"cpubusy.html\" STYLE=Statistical;\n%let WEBLINK_LIST=cpubusy.html;");
+            });
+            host.WriteSettings(settings => settings.DomainCategoryList.Add("R&D (EU"));
+            Finish(host, wizard =>
+            {
+                WizardTests.Find<ComboBox>(wizard, "uiDomainCategoryCombo").Text = "R&D (EU";
+                OptionsTests.Leave(wizard);
+            });
+            Assert.Equal(new[] { Strings.GalleryWizard_ConfirmAddFinish, Strings.GalleryWizard_FinishedAddMessage }, host.Messages);
+            XmlElement document = Document(host, "CPU Daily");
+            Assert.Equal("R&D (EU", Extension(document, "DomainCategory"));
+            string program = ((XmlElement)document.SelectSingleNode("Notes/TextStore")).GetAttribute("StoredText");
+            Assert.Contains("%let DomainCategory=%nrstr(R&D %(EU);", program);
+            string header = program.Substring(0, program.IndexOf("%RMPkgIni"));
+            Assert.Contains("ODS HTML FILE=\"cpubusy.html\" STYLE=Statistical;\r\nODS HTML CLOSE;\r\n", header);
+            Assert.DoesNotContain("WEBLINK_LIST", header);
+        }
+
+        [Fact]
         public void FinishWithAnExistingNameRewritesThatDocument()
         {
-            TestHost host = new TestHost();
+            TestHost host = new TestHost(doc => doc.SelectSingleNode("//Task[@Id='102']/Code").InnerText +=
+                "ODS HTML FILE=\"tile.html\" PARAMETERS=(\"drill\"=\"no\");\nproc gtile data=work.rates; tile reads tileby=(month); run;\nODS HTML CLOSE;\n");
+            host.WriteSettings(settings => settings.JobScheduleList.Add("Mon & Thu"));
             Finish(host);
             host.Messages.Clear();
-            Finish(host, wizard => WizardTests.Find<ListView>(wizard, "uiTaskListView").Items[1].Checked = true);
+            Finish(host, wizard =>
+            {
+                WizardTests.Find<ListView>(wizard, "uiTaskListView").Items[1].Checked = true;
+                WizardTests.Find<ComboBox>(wizard, "uiJobScheduleCombo").Text = "Mon & Thu";
+                OptionsTests.Leave(wizard);
+            });
             string confirm = string.Format("{0}\n{1}", string.Format(Strings.GalleryWizard_ConfirmUpdateFinish1, "CPU Daily", "/Shared Data/Reports/ITRM"), Strings.GalleryWizard_ConfirmUpdateFinish2);
             Assert.Equal(new[] { confirm, Strings.GalleryWizard_FinishedUpdateMessage }, host.Messages);
             Assert.Single(host.Repository().SelectNodes("//Document"));
             XmlElement document = Document(host, "CPU Daily");
             string program = ((XmlElement)document.SelectSingleNode("Notes/TextStore")).GetAttribute("StoredText");
             Assert.Contains("%let GBARLINE=TRUE;", program);
+            Assert.Contains("proc gplot data=work.cpu;", program);
+            Assert.Contains("%let GTILEPARAMETERS=(\"drill\"=\"no\");", program);
             Assert.Contains("DISKRATE", Extension(document, "DataSource"));
+            Assert.Equal("Mon & Thu", Extension(document, "ScheduleFrequency"));
         }
 
         [Fact]

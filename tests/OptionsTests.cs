@@ -79,6 +79,7 @@ namespace ITRMGallery.Tests
                 Assert.Equal(new[] { "CPU", "IO" }, selector.KeywordsAvailableList);
 
                 available.Items[1].Selected = true;
+                typeof(KeywordSelector).GetField("_dragSourceListView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(selector, available);
                 typeof(KeywordSelector).GetMethod("uiKeywordsSelectedListView_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(selector, new object[] { null, null });
                 Assert.Equal(new[] { "CPU", "IO" }, selector.KeywordsSelectedList);
 
