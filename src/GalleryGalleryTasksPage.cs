@@ -844,7 +844,8 @@ namespace GARRETRA.Tasks.ItrmGallery
 		/// <summary>
 		/// Rebuilds the checkable task list from the current flow and keeps the state's
 		/// GalleryReportTaskList in step. Existing entries are refreshed and new qualifying tasks
-		/// are added unchecked. Entries for tasks no longer in the flow stay in the state.
+		/// are added unchecked. Entries for tasks that are no longer listed stay in the state,
+		/// unchecked, so they neither enable Finish nor reach the program.
 		/// </summary>
 		private void LoadProjectTasks()
 		{
@@ -853,6 +854,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 			ITRMHelper helper = new ITRMHelper(GalleryTaskModel.Consumer);
 
 			uiTaskListView.Items.Clear();
+			List<string> listedTaskKeys = new List<string>();
 
 			// A new image list is made for each rebuild and shared by the large and small views,
 			// and the one it replaces is disposed. It is keyed by the same string used as each
@@ -995,7 +997,15 @@ namespace GARRETRA.Tasks.ItrmGallery
 						}
 
 						uiTaskListView.Items.Add(tempViewItem);
+						listedTaskKeys.Add(item.GetHashCode().ToString());
 					}
+				}
+			}
+			foreach (GalleryReportTask grt in GalleryTaskModel.GalleryTaskState.GalleryReportTaskList)
+			{
+				if (!listedTaskKeys.Contains(grt.ReportTaskHashCode))
+				{
+					grt.ReportTaskChecked = false;
 				}
 			}
 

@@ -126,6 +126,37 @@ namespace ITRMGallery.Tests
         }
 
         [Fact]
+        public void ACheckedTaskGoneFromTheFlowDoesNotEnableFinish()
+        {
+            TestHost host = new TestHost();
+            host.Ui(() =>
+            {
+                GalleryWizard wizard = OpenOnTasksPage(host);
+                wizard.ButtonSave.PerformClick();
+                wizard.Close();
+            });
+            host.Save();
+            XmlDocument project = new XmlDocument();
+            project.Load(host.ProjectFile);
+            foreach (XmlNode node in project.SelectNodes("//Task[@Id='101'] | //Link[@From='101' or @To='101']"))
+            {
+                node.ParentNode.RemoveChild(node);
+            }
+            project.Save(host.ProjectFile);
+            host.Reopen();
+            host.Ui(() =>
+            {
+                GalleryWizard wizard = new GalleryWizard(host.Model);
+                wizard.Show();
+                Application.DoEvents();
+                wizard.ButtonNext.PerformClick();
+                Assert.Empty(Find<ListView>(wizard, "uiTaskListView").CheckedItems);
+                Assert.False(wizard.ButtonFinish.Enabled);
+                wizard.Close();
+            });
+        }
+
+        [Fact]
         public void HelpAsksForThePageTopicAndRestoresTheHelpFile()
         {
             TestHost host = new TestHost();
