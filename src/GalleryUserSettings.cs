@@ -20,8 +20,8 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// Stored as XML markup rather than text: GetXmlSettings assigns it through InnerXml, so it
         /// must be a well-formed fragment, and the restore method reads it back with InnerXml.
         /// </summary>
-        string _lastImportedSettingsFileDecoderDNA;
-        string _lastExportedSettingsFileDecoderDNA;
+        string _lastImportedSettingsFile;
+        string _lastExportedSettingsFile;
         string _lastDomainCategory;
         string _lastDomainSubcategory;
         string _lastJobSchedule;
@@ -33,16 +33,16 @@ namespace GARRETRA.Tasks.ItrmGallery
         {
         }
 
-        public string LastImportedSettingsFileDecoderDNA
+        public string LastImportedSettingsFile
         {
-            get { return _lastImportedSettingsFileDecoderDNA; }
-            set { _lastImportedSettingsFileDecoderDNA = value; }
+            get { return _lastImportedSettingsFile; }
+            set { _lastImportedSettingsFile = value; }
         }
 
-        public string LastExportedSettingsFileDecoderDNA
+        public string LastExportedSettingsFile
         {
-            get { return _lastExportedSettingsFileDecoderDNA; }
-            set { _lastExportedSettingsFileDecoderDNA = value; }
+            get { return _lastExportedSettingsFile; }
+            set { _lastExportedSettingsFile = value; }
         }
 
         public string LastDomainCategory
@@ -102,13 +102,13 @@ namespace GARRETRA.Tasks.ItrmGallery
 
             // A null value leaves the element empty; any other value is parsed as markup, and text
             // that isn't well-formed makes InnerXml throw XmlException.
-            if (LastImportedSettingsFileDecoderDNA != null)
+            if (LastImportedSettingsFile != null)
             {
-                importedSettings.InnerXml = LastImportedSettingsFileDecoderDNA;
+                importedSettings.InnerXml = LastImportedSettingsFile;
             }
-            if (LastExportedSettingsFileDecoderDNA != null)
+            if (LastExportedSettingsFile != null)
             {
-                exportedSettings.InnerXml = LastExportedSettingsFileDecoderDNA;
+                exportedSettings.InnerXml = LastExportedSettingsFile;
             }
 
             // InnerText escapes characters such as < and &, so these values come back unchanged
@@ -157,11 +157,11 @@ namespace GARRETRA.Tasks.ItrmGallery
             // field keeps its current value instead of becoming empty markup.
             if (dt_importSettings != null && ! String.IsNullOrEmpty(dt_importSettings.InnerText))
             {
-                _lastImportedSettingsFileDecoderDNA = dt_importSettings.InnerXml;
+                _lastImportedSettingsFile = dt_importSettings.InnerXml;
             }
             if (dt_exportSettings != null && ! String.IsNullOrEmpty(dt_exportSettings.InnerText))
             {
-                _lastExportedSettingsFileDecoderDNA = dt_exportSettings.InnerXml;
+                _lastExportedSettingsFile = dt_exportSettings.InnerXml;
             }
             if (dt_domainCategory != null)
             {

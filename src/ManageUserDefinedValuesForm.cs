@@ -140,17 +140,17 @@ namespace GARRETRA.Tasks.ItrmGallery
         }
 
         /// <summary>
-        /// Writes the exported settings through ITRMHelper to decoderDNA and records that name as
+        /// Writes the exported settings through ITRMHelper to fileName and records that name as
         /// the last export. It then rewrites the local settings file so the recorded name is kept
         /// as well.
         /// </summary>
-        private void SaveSettingsFile(string decoderDNA)
+        private void SaveSettingsFile(string fileName)
         {
             string settings = _settings.ExportSettings();
             ITRMHelper helper = new ITRMHelper();
-            helper.SaveSettingsFile(decoderDNA, settings);
-            // save last decoderDNA
-            _settings.LastExportedSettingsFileDecoderDNA = decoderDNA;
+            helper.SaveSettingsFile(fileName, settings);
+            // save last file name
+            _settings.LastExportedSettingsFile = fileName;
             SaveChangesToSettings();
         }
 
@@ -383,15 +383,15 @@ namespace GARRETRA.Tasks.ItrmGallery
                     return;
                 }
             }
-            string decoderDNA = null;
-            if (_settings.LastImportedSettingsFileDecoderDNA!= null && 
-                _settings.LastImportedSettingsFileDecoderDNA != "")
+            string lastImportedFile = null;
+            if (_settings.LastImportedSettingsFile!= null && 
+                _settings.LastImportedSettingsFile != "")
             {
-                decoderDNA = _settings.LastImportedSettingsFileDecoderDNA;
+                lastImportedFile = _settings.LastImportedSettingsFile;
             }
             string selectedFile = "";
             ITRMHelper help = new ITRMHelper();
-            if (help.ShowFileOpenDialog(decoderDNA, ref selectedFile) == DialogResult.OK)
+            if (help.ShowFileOpenDialog(lastImportedFile, ref selectedFile) == DialogResult.OK)
             {
                 XmlDocument doc = new XmlDocument();
                 // With no resolver, the document does not fetch external DTDs or entities while
@@ -400,7 +400,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                 doc.Load(help.GetExternalFileLocalFilePath(selectedFile));
                 _settings.ImportSettings(doc.OuterXml);
                 // Recorded before the save so the next import starts from this file name.
-                _settings.LastImportedSettingsFileDecoderDNA = selectedFile;
+                _settings.LastImportedSettingsFile = selectedFile;
                 SaveChangesToSettings();
                 MessageBox.Show(this, Strings.ManageUserDefinedValuesForm_SettingsImported);
             }

@@ -73,10 +73,10 @@ namespace ITRMGallery.Tests
                 SASHost.FileChooser = new FileDialogChooser();
             }
             GalleryUserSettings settings = new GalleryUserSettings();
-            settings.LastImportedSettingsFileDecoderDNA = selected;
+            settings.LastImportedSettingsFile = selected;
             GalleryUserSettings restored = new GalleryUserSettings();
             restored.RestoreSettingsFromXml(settings.GetXmlSettings());
-            Assert.Equal(path, helper.GetExternalFileLocalFilePath(restored.LastImportedSettingsFileDecoderDNA));
+            Assert.Equal(path, helper.GetExternalFileLocalFilePath(restored.LastImportedSettingsFile));
         }
     }
 }

@@ -180,7 +180,7 @@ namespace ITRMGallery.Tests
             Assert.Equal(new[] { "Latency", "Queue Depth" }, settings.KeywordsList);
             Assert.Equal(new[] { "Hourly" }, settings.JobScheduleList);
             Assert.Equal("/Shared Data/Reports", settings.DefaultMetadataPath);
-            Assert.Equal(exported, new GARRETRA.EG.ProjectElements.ITRMHelper().GetExternalFileLocalFilePath(settings.LastExportedSettingsFileDecoderDNA));
+            Assert.Equal(exported, new GARRETRA.EG.ProjectElements.ITRMHelper().GetExternalFileLocalFilePath(settings.LastExportedSettingsFile));
 
             host.Ui(() =>
             {
