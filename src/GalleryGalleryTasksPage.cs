@@ -89,7 +89,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 		List<string> _shippedIBMSMF_JOBSList;
 		List<string> _shippedIBMSMF_TSOList;
 		List<string> _shippedIBMSMF_OMVSList;
-		List<string> _shippedIBMSMF_RMFGoalMoadServiceList;
+		List<string> _shippedIBMSMF_RMFGoalModeServiceList;
 		List<string> _shippedIBMSMF_RMFDeviceList;
 		List<string> _shippedIBMSMF_RMFProcessorList;
 		List<string> _shippedSNMP_IFList;
@@ -157,7 +157,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 			_shippedIBMSMF_JOBSList = new List<string>();
 			_shippedIBMSMF_OMVSList = new List<string>();
 			_shippedIBMSMF_TSOList = new List<string>();
-			_shippedIBMSMF_RMFGoalMoadServiceList = new List<string>();
+			_shippedIBMSMF_RMFGoalModeServiceList = new List<string>();
 			_shippedIBMSMF_RMFDeviceList = new List<string>();
 			_shippedIBMSMF_RMFProcessorList = new List<string>();
 			_shippedSNMP_IFList = new List<string>();
@@ -436,9 +436,9 @@ namespace GARRETRA.Tasks.ItrmGallery
 			_shippedIBMSMF_OMVSList.Add(Strings.DomainSubcategory_System);
 			_shippedIBMSMF_OMVSList.Add(Strings.DomainSubcategory_UserId);
 			
-			_shippedIBMSMF_RMFGoalMoadServiceList.Add(Strings.DomainSubcategory_RMFSystemDiscretionary);
-			_shippedIBMSMF_RMFGoalMoadServiceList.Add(Strings.DomainSubcategory_RMFPercentileResponse);
-			_shippedIBMSMF_RMFGoalMoadServiceList.Add(Strings.DomainSubcategory_RMFExecutionVelocity);
+			_shippedIBMSMF_RMFGoalModeServiceList.Add(Strings.DomainSubcategory_RMFSystemDiscretionary);
+			_shippedIBMSMF_RMFGoalModeServiceList.Add(Strings.DomainSubcategory_RMFPercentileResponse);
+			_shippedIBMSMF_RMFGoalModeServiceList.Add(Strings.DomainSubcategory_RMFExecutionVelocity);
 
 			_shippedIBMSMF_RMFDeviceList.Add(Strings.DomainSubcategory_RMFTape);
 			_shippedIBMSMF_RMFDeviceList.Add(Strings.DomainSubcategory_RMFDisk);
@@ -526,7 +526,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_JOBS, _shippedIBMSMF_JOBSList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_TSO, _shippedIBMSMF_TSOList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_OMVS, _shippedIBMSMF_OMVSList);
-			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFGoalModeService, _shippedIBMSMF_RMFGoalMoadServiceList);
+			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFGoalModeService, _shippedIBMSMF_RMFGoalModeServiceList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFDevice, _shippedIBMSMF_RMFDeviceList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_IBMSMF_RMFProcessor, _shippedIBMSMF_RMFProcessorList);
 			_domainSubcategoryDictionary.Add(Strings.DomainCategory_SNMP_IF, _shippedSNMP_IFList);

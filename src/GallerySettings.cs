@@ -14,7 +14,7 @@ namespace GARRETRA.Tasks.ItrmGallery
     {
         protected string _defaultMetadataPath;
         protected List<string> _domainCategoryList;
-        protected List<string> _DomainSubcategoryList;
+        protected List<string> _domainSubcategoryList;
         protected List<string> _jobScheduleList;
         protected List<string> _keywordsList;
 
@@ -25,7 +25,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         {
             _defaultMetadataPath = "";
             _domainCategoryList = new List<string>();
-            _DomainSubcategoryList = new List<string>();
+            _domainSubcategoryList = new List<string>();
             _jobScheduleList = new List<string>();
             _keywordsList = new List<string>();
         }
@@ -44,8 +44,8 @@ namespace GARRETRA.Tasks.ItrmGallery
 
         public List<string> DomainSubcategoryList
         {
-            get { return _DomainSubcategoryList; }
-            set { _DomainSubcategoryList = value; }
+            get { return _domainSubcategoryList; }
+            set { _domainSubcategoryList = value; }
         }
 
         public List<string> JobScheduleList
@@ -73,7 +73,7 @@ namespace GARRETRA.Tasks.ItrmGallery
             defaultMetadataPath.InnerText = _defaultMetadataPath;
             root.AppendChild(defaultMetadataPath);
             AppendItems(root, "DomainCategoryItem", _domainCategoryList);
-            AppendItems(root, "DomainSubcategoryItem", _DomainSubcategoryList);
+            AppendItems(root, "DomainSubcategoryItem", _domainSubcategoryList);
             AppendItems(root, "JobScheduleItem", _jobScheduleList);
             AppendItems(root, "KeywordsItem", _keywordsList);
             return document.OuterXml;
@@ -93,7 +93,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                 _defaultMetadataPath = dt_defaultMetadataPath.InnerText;
             }
             _domainCategoryList = ReadItems(document, "DomainCategoryItem");
-            _DomainSubcategoryList = ReadItems(document, "DomainSubcategoryItem");
+            _domainSubcategoryList = ReadItems(document, "DomainSubcategoryItem");
             _jobScheduleList = ReadItems(document, "JobScheduleItem");
             _keywordsList = ReadItems(document, "KeywordsItem");
         }

@@ -218,7 +218,7 @@ namespace GARRETRA.Tasks.ItrmGallery
             XmlNodeList dt_jobSchedules = document.GetElementsByTagName("JobScheduleItem");
             XmlNodeList dt_keywords = document.GetElementsByTagName("KeywordsItem");
             AddAdditionalSettings(ref _domainCategoryList, dt_domainCategories);
-            AddAdditionalSettings(ref _DomainSubcategoryList, dt_domainSubcategories);
+            AddAdditionalSettings(ref _domainSubcategoryList, dt_domainSubcategories);
             AddAdditionalSettings(ref _jobScheduleList, dt_jobSchedules);
             AddAdditionalSettings(ref _keywordsList, dt_keywords);
         }
