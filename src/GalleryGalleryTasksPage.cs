@@ -768,21 +768,20 @@ namespace GARRETRA.Tasks.ItrmGallery
 
 			uiKeywordSelector.KeywordsAvailableList = tempKeywordsList;
 
-			// Despite its name, this list holds the keywords to drop. They are gathered first
-			// because removing items from KeywordsSelectedList while a foreach enumerates it would
-			// throw. For example, if CPU and Foo are selected and Foo is no longer available, only
-			// Foo is removed.
-			List<string> selectedKeywordsList = new List<string>();
+			// Selected keywords that are no longer available are gathered first, because removing
+			// them from KeywordsSelectedList while a foreach enumerates it would throw. For example,
+			// if CPU and Foo are selected and Foo is no longer available, only Foo is removed.
+			List<string> unavailableKeywordsList = new List<string>();
 
 			foreach (string itemString in uiKeywordSelector.KeywordsSelectedList)
 			{
 				if (!tempKeywordsList.Contains(itemString))
 				{
-					selectedKeywordsList.Add(itemString);
+					unavailableKeywordsList.Add(itemString);
 				}
 			}
 
-			foreach (string itemString in selectedKeywordsList)
+			foreach (string itemString in unavailableKeywordsList)
 			{
 				uiKeywordSelector.KeywordsSelectedList.Remove(itemString);
 			}

@@ -238,9 +238,9 @@ namespace GARRETRA.Tasks.ItrmGallery
             foreach (XmlNode xmlNode in xml)
             {
                 foundDuplicate = false;         //reset
-                foreach (string domainCategory in list)
+                foreach (string listItem in list)
                 {
-                    if (domainCategory == xmlNode.InnerText)
+                    if (listItem == xmlNode.InnerText)
                     {
                         foundDuplicate = true;
                         break;

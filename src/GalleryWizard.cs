@@ -528,17 +528,17 @@ namespace GARRETRA.Tasks.ItrmGallery
                     _galleryTaskModel.GalleryTaskState.GalleryTaskReportRepositoryID = foundRepositoryId;
 
                     // make sure the Folder type definition is there
-                    XmlDocument getSubFolderReturnXMLDoc = new XmlDocument();
+                    XmlDocument getFolderTypeReturnXMLDoc = new XmlDocument();
                     // The Folder type definition only has to exist: its id goes to a discard, and
                     // a missing node throws and yields false.
                     omiconnection.GetMetadataObjects(foundRepositoryId,
                                                      "TypeDefinition",
-                                                     out string getSubFolderReturn,
+                                                     out string getFolderTypeReturn,
                                                      "GARRETRA",
                                                      0x8018C,
                                                      "<Options><XMLSelect search=\"*[@TypeName='Folder' or @TypeName=:'Folder.']\"/><Templates><TypeDefinition Id=\"\" TypeName=\"\" MetadataType=\"\"/></Templates></Options>");
-                    getSubFolderReturnXMLDoc.LoadXml(getSubFolderReturn);
-                    string _ = getSubFolderReturnXMLDoc.SelectSingleNode("/Objects/TypeDefinition[@TypeName='Folder']").Attributes["Id"].InnerText;
+                    getFolderTypeReturnXMLDoc.LoadXml(getFolderTypeReturn);
+                    string _ = getFolderTypeReturnXMLDoc.SelectSingleNode("/Objects/TypeDefinition[@TypeName='Folder']").Attributes["Id"].InnerText;
 
                     // have to get the BIP Service information
                     XmlDocument getBIPReturnXMLDoc = new XmlDocument();
@@ -573,16 +573,16 @@ namespace GARRETRA.Tasks.ItrmGallery
                                               "GARRETRA", 0x04,
                                               "<Options><Templates><Tree Id=\"\" Name=\"\" Desc=\"\" PublicType=\"\" UsageVersion=\"\" MetadataCreated=\"\" MetadataUpdated=\"\" /></Templates></Options>");
                     getFolderTreeReturnXMLDoc.LoadXml(getFolderTreeReturn);
-                    string foundRootFolderSRV_name = getFolderTreeReturnXMLDoc.SelectSingleNode("/SoftwareComponent/SoftwareTrees/Tree").Attributes["Id"].InnerText;
+                    string foundRootFolderId = getFolderTreeReturnXMLDoc.SelectSingleNode("/SoftwareComponent/SoftwareTrees/Tree").Attributes["Id"].InnerText;
 
                     // Length 2 means the path names only the root folder, for example /Reports, so
                     // the root tree itself becomes the target folder.
                     if (parsedPath.Length == 2)
                     {
-                        if (foundRootFolderSRV_name.Length > 0)
+                        if (foundRootFolderId.Length > 0)
                         {
                             isValid = true;
-                            GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID = foundRootFolderSRV_name;
+                            GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID = foundRootFolderId;
                         }
                         else
                         {
@@ -605,7 +605,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                         {
                             // Length 3: the folder's direct parent must be the root tree.
                             getSecondLevelXML.Append(string.Format("[ParentTree/Tree[@Id='{0}']]\"/>",
-                                                     foundRootFolderSRV_name));
+                                                     foundRootFolderId));
                         }
                         else if (parsedPath.Length > 3)
                         {
@@ -621,7 +621,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                                                          XmlEscape(parsedPath[i])));
                             }
                             getSecondLevelXML.Append(string.Format("/ParentTree/Tree[@Id='{0}']]\"/>",
-                                                     foundRootFolderSRV_name));
+                                                     foundRootFolderId));
                         }
                         getSecondLevelXML.Append("<Templates><Tree Id=\"\" Name=\"\" Desc=\"\" PublicType=\"\" " +
                                                  "UsageVersion=\"\" MetadataCreated=\"\" MetadataUpdated=\"\"/></Templates></Options>");
@@ -629,31 +629,31 @@ namespace GARRETRA.Tasks.ItrmGallery
                         // Wraps the select in a raw GetMetadataObjects request sent through
                         // DoRequest, so the reply is nested under a GetMetadataObjects element,
                         // unlike the direct calls above.
-                        StringBuilder GetFolderXml2 = new StringBuilder();
-                        GetFolderXml2.Append("<GetMetadataObjects>");
-                        GetFolderXml2.Append(string.Format("<ReposId>{0}</ReposId>", foundRepositoryId));
-                        GetFolderXml2.Append("<Type>Tree</Type>");
-                        GetFolderXml2.Append("<NS>GARRETRA</NS>");
-                        GetFolderXml2.Append("<Flags>388</Flags>");
-                        GetFolderXml2.Append(getSecondLevelXML.ToString());
-                        GetFolderXml2.Append("</GetMetadataObjects>");
+                        StringBuilder getFolderXML = new StringBuilder();
+                        getFolderXML.Append("<GetMetadataObjects>");
+                        getFolderXML.Append(string.Format("<ReposId>{0}</ReposId>", foundRepositoryId));
+                        getFolderXML.Append("<Type>Tree</Type>");
+                        getFolderXML.Append("<NS>GARRETRA</NS>");
+                        getFolderXML.Append("<Flags>388</Flags>");
+                        getFolderXML.Append(getSecondLevelXML.ToString());
+                        getFolderXML.Append("</GetMetadataObjects>");
 
-                        omiconnection.DoRequest(GetFolderXml2.ToString(), out string GetFolderXml2Result);
-                        XmlDocument GetFolderXml2ResultXMLDoc = new XmlDocument();
-                        GetFolderXml2ResultXMLDoc.LoadXml(GetFolderXml2Result);
+                        omiconnection.DoRequest(getFolderXML.ToString(), out string getFolderReturn);
+                        XmlDocument getFolderReturnXMLDoc = new XmlDocument();
+                        getFolderReturnXMLDoc.LoadXml(getFolderReturn);
                         // The reply is searched by the folder name, and the first matching Tree
                         // supplies the folder id.
-                        string actualFolderNameSRV_name = GetFolderXml2ResultXMLDoc.SelectSingleNode(
+                        string actualFolderId = getFolderReturnXMLDoc.SelectSingleNode(
                             string.Format("/GetMetadataObjects/Objects/Tree[@Name='{0}']", actualFolderName)).Attributes["Id"].InnerText;
 
                         // don't actually need name and done already..., just checking to make sure it's there, confirming we can access it with
                         // these credentials (the actual write is done from the metadata object action, which has the correct credentials)
-                        if (actualFolderNameSRV_name.Length > 0)
+                        if (actualFolderId.Length > 0)
                         {
                             isValid = true;
                             // This folder id is what the duplicate-name query and the Trees
                             // reference of a newly added Document use.
-                            GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID = actualFolderNameSRV_name;
+                            GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID = actualFolderId;
                         }
                         else
                         {
@@ -1045,20 +1045,20 @@ namespace GARRETRA.Tasks.ItrmGallery
                     getDocumentReturnXMLDoc.LoadXml(getDocumentReturn);
                     XmlNode updateDocumentTextNode = getDocumentReturnXMLDoc.SelectSingleNode("/Document/Notes/TextStore");
 
-                    StringBuilder noTextStoreFragmentStr = new StringBuilder();
-                    noTextStoreFragmentStr.Append(string.Format("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" "));
-                    noTextStoreFragmentStr.Append(string.Format("Id=\"{0}\" ", updateDocumentTextNode.Attributes["Id"].InnerText));
-                    noTextStoreFragmentStr.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
-                    noTextStoreFragmentStr.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
+                    StringBuilder textStoreFragmentStr = new StringBuilder();
+                    textStoreFragmentStr.Append(string.Format("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" "));
+                    textStoreFragmentStr.Append(string.Format("Id=\"{0}\" ", updateDocumentTextNode.Attributes["Id"].InnerText));
+                    textStoreFragmentStr.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
+                    textStoreFragmentStr.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
                     // The new text replaces the StoredText of the same TextStore id. The program
                     // is XML-escaped before ITRMCleanGARRETRACode, so the cleaner sees entities such as
                     // &apos; and &quot;, which is why its line filter also tests the escaped form.
-                    noTextStoreFragmentStr.Append(string.Format("StoredText=\"{0}\"/>", ITRMCleanGARRETRACode(XmlEscape(theMasterCode.ToString()))));
+                    textStoreFragmentStr.Append(string.Format("StoredText=\"{0}\"/>", ITRMCleanGARRETRACode(XmlEscape(theMasterCode.ToString()))));
 
-                    XmlDocument noTextStoreFragmentStrXMLDoc = new XmlDocument();
+                    XmlDocument textStoreFragmentXMLDoc = new XmlDocument();
                     // Parsing the fragment checks that it is well-formed; a parse error throws
                     // into the catch below before anything is sent.
-                    noTextStoreFragmentStrXMLDoc.LoadXml(noTextStoreFragmentStr.ToString());
+                    textStoreFragmentXMLDoc.LoadXml(textStoreFragmentStr.ToString());
 
                     // have to add in processing of extensions 
                     XmlNodeList extNodes =
@@ -1145,7 +1145,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                     // extension elements joined into one string.
                     ReportDefinitionMetadataUpdateStr = string.Format("{0}{1} {2}",
                                                                       updateReportDefinition.ToString(), 
-                                                                      noTextStoreFragmentStrXMLDoc.OuterXml, 
+                                                                      textStoreFragmentXMLDoc.OuterXml, 
                                                                       theExtensions.ToString());
 
                     // write out data...
@@ -1188,56 +1188,56 @@ namespace GARRETRA.Tasks.ItrmGallery
                     // A new Document carries its TextStore inside Notes, a Trees reference that
                     // places it in the folder resolved by the path check, and every extension by
                     // name.
-                    StringBuilder mxlCode = new StringBuilder();
-                    mxlCode.Append(string.Format("<Document "));
-                    mxlCode.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
-                    mxlCode.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
-                    mxlCode.Append(string.Format("PublicType=\"ITReportDefinition\" "));
-                    mxlCode.Append(string.Format("TextRole=\"ITReportDefinition\" "));
-                    mxlCode.Append(string.Format("TextType=\"GARRETRA\" "));
-                    mxlCode.Append(string.Format("UsageVersion=\"1000000\" "));
-                    mxlCode.Append(string.Format("> "));
-                    mxlCode.Append(string.Format("<Notes>"));
-                    mxlCode.Append(string.Format("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" "));
-                    mxlCode.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
-                    mxlCode.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
-                    mxlCode.Append(string.Format("StoredText=\"{0}\"/>", ITRMCleanGARRETRACode(XmlEscape(theMasterCode.ToString()))));
-                    mxlCode.Append(string.Format("</Notes>"));
+                    StringBuilder addReportDefinition = new StringBuilder();
+                    addReportDefinition.Append(string.Format("<Document "));
+                    addReportDefinition.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
+                    addReportDefinition.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
+                    addReportDefinition.Append(string.Format("PublicType=\"ITReportDefinition\" "));
+                    addReportDefinition.Append(string.Format("TextRole=\"ITReportDefinition\" "));
+                    addReportDefinition.Append(string.Format("TextType=\"GARRETRA\" "));
+                    addReportDefinition.Append(string.Format("UsageVersion=\"1000000\" "));
+                    addReportDefinition.Append(string.Format("> "));
+                    addReportDefinition.Append(string.Format("<Notes>"));
+                    addReportDefinition.Append(string.Format("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" "));
+                    addReportDefinition.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
+                    addReportDefinition.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
+                    addReportDefinition.Append(string.Format("StoredText=\"{0}\"/>", ITRMCleanGARRETRACode(XmlEscape(theMasterCode.ToString()))));
+                    addReportDefinition.Append(string.Format("</Notes>"));
                     // GalleryTaskReportFolderID is set only by a successful
                     // IsValidGalleryMetadataPath.
-                    mxlCode.Append(string.Format("<Trees><Tree ObjRef=\"{0}\" /></Trees>", GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID));
-                    mxlCode.Append(string.Format("<Extensions>"));
+                    addReportDefinition.Append(string.Format("<Trees><Tree ObjRef=\"{0}\" /></Trees>", GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID));
+                    addReportDefinition.Append(string.Format("<Extensions>"));
 
                     if (_settings.UseSuppliedAuthor)
                     {
-                        mxlCode.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", XmlEscape(_settings.SuppliedAuthor)));
+                        addReportDefinition.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", XmlEscape(_settings.SuppliedAuthor)));
                     }
                     else
                     {
-                        mxlCode.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName)));
+                        addReportDefinition.Append(string.Format("<Extension Name=\"ReportAuthor\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskEGUserName)));
                     }
 
-                    mxlCode.Append(string.Format("<Extension Name=\"DomainCategory\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory)));
-                    mxlCode.Append(string.Format("<Extension Name=\"DomainSubcategory\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory)));
-                    mxlCode.Append(string.Format("<Extension Name=\"ScheduleFrequency\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule)));
-                    mxlCode.Append(string.Format("<Extension Name=\"Keywords\" Value=\"{0}\" />", XmlEscape(tmpKeywordString.ToString())));
-                    mxlCode.Append(string.Format("<Extension Name=\"Project\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskProjectName)))));
-                    mxlCode.Append(string.Format("<Extension Name=\"ProcessFlow\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskProcessFlowName)))));
-                    mxlCode.Append(string.Format("<Extension Name=\"GalleryTask\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)))));
-                    mxlCode.Append(string.Format("<Extension Name=\"DataPath\" Value=\"{0}\" />", XmlEscape(theDataPath.ToString())));
-                    mxlCode.Append(string.Format("<Extension Name=\"DataSource\" Value=\"{0}\" />", XmlEscape(theDataSource.ToString())));
-                    mxlCode.Append(string.Format("<Extension Name=\"ExpireAfter\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod.ToString()));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"DomainCategory\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainCategory)));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"DomainSubcategory\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDomainSubcategory)));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"ScheduleFrequency\" Value=\"{0}\" />", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportJobSchedule)));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"Keywords\" Value=\"{0}\" />", XmlEscape(tmpKeywordString.ToString())));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"Project\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskProjectName)))));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"ProcessFlow\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryTaskProcessFlowName)))));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"GalleryTask\" Value=\"{0}\" />", XmlEscape(CleanSpaces(CleanForGARRETRACode(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)))));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"DataPath\" Value=\"{0}\" />", XmlEscape(theDataPath.ToString())));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"DataSource\" Value=\"{0}\" />", XmlEscape(theDataSource.ToString())));
+                    addReportDefinition.Append(string.Format("<Extension Name=\"ExpireAfter\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod.ToString()));
 
-                    mxlCode.Append(string.Format("</Extensions>"));
-                    mxlCode.Append(string.Format("</Document>"));
+                    addReportDefinition.Append(string.Format("</Extensions>"));
+                    addReportDefinition.Append(string.Format("</Document>"));
 
-                    XmlDocument mxlCodeXMLDoc = new XmlDocument();
+                    XmlDocument addReportDefinitionXMLDoc = new XmlDocument();
                     // Parsing the assembled document checks that it is well-formed before
                     // AddMetadata; a failure throws into the catch below.
-                    mxlCodeXMLDoc.LoadXml(mxlCode.ToString());
+                    addReportDefinitionXMLDoc.LoadXml(addReportDefinition.ToString());
 
                     // The Document is added to the repository whose id the path check stored.
-                    ReportDefinitionConnection.AddMetadata(mxlCodeXMLDoc.OuterXml, 
+                    ReportDefinitionConnection.AddMetadata(addReportDefinitionXMLDoc.OuterXml, 
                                                            GalleryTaskModel.GalleryTaskState.GalleryTaskReportRepositoryID,
                                                            out ReportDefinitionMetadataAddReturn, 
                                                            "GARRETRA", 
