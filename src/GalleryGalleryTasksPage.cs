@@ -945,7 +945,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 						// row's ImageKey and its GalleryReportTask entry. A saved checked state is
 						// found again only if the object yields the same hash code on the next
 						// load.
-						ISASProjectItem item = (ISASProjectItem)ptask;
+						ISASProjectItem item = ptask;
 						
 						System.Drawing.Icon icon = item.GetIcon(true); 
 						imgs.Images.Add(item.GetHashCode().ToString(), icon);
@@ -1096,7 +1096,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 
 					// NumericUpDown.Value throws ArgumentOutOfRangeException for values outside 1
 					// to 9999, so the stored aging period must lie in that range.
-					uiAgingUpDown.Value = (Decimal)_galleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod;
+					uiAgingUpDown.Value = _galleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod;
 					// The category is set before the subcategory. Selecting a different category
 					// raises SelectedIndexChanged, which rebuilds the subcategory items and so
 					// clears any subcategory chosen before it.
@@ -1260,7 +1260,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 
 			FireStateChanged( this, null );
 
-			ISASProjectItem galleryTask = (ISASProjectItem)_thisGalleryTask;
+			ISASProjectItem galleryTask = _thisGalleryTask;
 			ISASProjectItem itemTask = (ISASProjectItem) e.Item.Tag;
 			ISASProjectProcessFlow flow = GalleryTaskModel.Consumer.GetThisProcessFlow();
 

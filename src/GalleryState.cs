@@ -362,7 +362,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                 XmlNode dt_reportTaskModifiedByEGUserID = taskDoc.SelectSingleNode("/GalleryReportTask/ReportTaskModifiedByEGUserID");
                 if (dt_reportTaskModifiedByEGUserID != null)
                 {
-                    userId = taskDoc.SelectSingleNode("/GalleryReportTask/ReportTaskModifiedByEGUserID").InnerText;
+                    userId = dt_reportTaskModifiedByEGUserID.InnerText;
                 }
 
                 XmlNode dt_reportTaskHashCode = taskDoc.SelectSingleNode("/GalleryReportTask/ReportTaskHashCode");
@@ -570,13 +570,11 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// </summary>
         public GalleryReportTask GetGalleryReportTask(string taskHashCode)
         {
-            GalleryReportTask foundTask = null;
             foreach (GalleryReportTask reportTask in _reportTaskList)
             {
                 if (reportTask.ReportTaskHashCode == taskHashCode)
                 {
-                    foundTask = reportTask;
-                    return foundTask;
+                    return reportTask;
                 }
             }
             return null;
@@ -585,7 +583,6 @@ namespace GARRETRA.Tasks.ItrmGallery
         //Returns false if no item with that hash code could be found in the list
         public bool UpdateGalleryReportTask(GalleryReportTask updatedTask)
         {
-            bool foundItem = false;
             // Only the first entry with a matching hash code is replaced, keeping its position in
             // the list; any later entry with the same hash code stays as it was. The list then
             // holds the passed object itself, so later changes to it show up in the saved state.
@@ -597,7 +594,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                     return true;
                 }
             }
-            return foundItem;
+            return false;
         }
     }
 }

@@ -301,18 +301,17 @@ namespace GARRETRA.Tasks.ItrmGallery
             string currDir = AppDomain.CurrentDomain.BaseDirectory;
             // The help folder is the application's base directory with custom appended directly,
             // with no separator added.
-            string alsoTmpStr = String.Format("{0}{1}", currDir, "custom");
+            string customHelpFilePath = String.Format("{0}{1}", currDir, "custom");
 
             // now have help point to custom/itrm_gallerytask.chm
             string saveHelpFilePath = itrmutil.GetHelpFilePath();
             // The helper's current help path and file name are saved here and restored after the
             // topic is shown, so the switch to the fixed help file is temporary.
             string saveHelpFileName = itrmutil.GetHelpFileName();
-            string tmpStr = alsoTmpStr;
             //Here, we use a fixed help file
-            string tmpFileName = "itrm_gallerytask.chm";
-            itrmutil.SetHelpFilePath(tmpStr);
-            itrmutil.SetHelpFileName(tmpFileName);
+            string customHelpFileName = "itrm_gallerytask.chm";
+            itrmutil.SetHelpFilePath(customHelpFilePath);
+            itrmutil.SetHelpFileName(customHelpFileName);
             // Each page maps to its own topic inside the same compiled help file; any other page
             // index shows nothing.
             switch (this.ActivePageIndex)
@@ -777,8 +776,8 @@ namespace GARRETRA.Tasks.ItrmGallery
             StringBuilder theMasterCode = new StringBuilder();
             // A graphFormat macro variable supplied at run time overrides the device chosen in the
             // wizard; only the %else line embeds the stored device.
-            theMasterCode.Append(string.Format("%if (%quote(&graphFormat) ne ) %then\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportGraphDevice));
-            theMasterCode.Append(string.Format("  %let LargeDev=%upcase(&graphFormat);\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportGraphDevice));
+            theMasterCode.Append("%if (%quote(&graphFormat) ne ) %then\r\n");
+            theMasterCode.Append("  %let LargeDev=%upcase(&graphFormat);\r\n");
             theMasterCode.Append(string.Format("%else %let LargeDev=%upcase({0});\r\n", GalleryTaskModel.GalleryTaskState.GalleryReportGraphDevice));
             // The author choice matches the one made for the ReportAuthor extension below, so the
             // macro variable and the stored attribute agree.
@@ -1027,12 +1026,12 @@ namespace GARRETRA.Tasks.ItrmGallery
                     // extensions are sent as separate elements addressed by their own ids.
                     updateReportDefinition.Append("<Document ");
                     updateReportDefinition.Append(string.Format("ID=\"{0}\" ", GalleryTaskModel.GalleryTaskState.GalleryTaskReportMetadataID));
-                    updateReportDefinition.Append(string.Format("PublicType=\"ITReportDefinition\" "));
-                    updateReportDefinition.Append(string.Format("TextRole=\"ITReportDefinition\" "));
-                    updateReportDefinition.Append(string.Format("TextType=\"GARRETRA\" "));
+                    updateReportDefinition.Append("PublicType=\"ITReportDefinition\" ");
+                    updateReportDefinition.Append("TextRole=\"ITReportDefinition\" ");
+                    updateReportDefinition.Append("TextType=\"GARRETRA\" ");
                     updateReportDefinition.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
                     updateReportDefinition.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
-                    updateReportDefinition.Append(string.Format("UsageVersion=\"1000000\""));
+                    updateReportDefinition.Append("UsageVersion=\"1000000\"");
                     updateReportDefinition.Append("/>");
 
                     // figure out text store id we want to update, retrieve, change, then rewrite...
@@ -1046,7 +1045,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                     XmlNode updateDocumentTextNode = getDocumentReturnXMLDoc.SelectSingleNode("/Document/Notes/TextStore");
 
                     StringBuilder textStoreFragmentStr = new StringBuilder();
-                    textStoreFragmentStr.Append(string.Format("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" "));
+                    textStoreFragmentStr.Append("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" ");
                     textStoreFragmentStr.Append(string.Format("Id=\"{0}\" ", updateDocumentTextNode.Attributes["Id"].InnerText));
                     textStoreFragmentStr.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
                     textStoreFragmentStr.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
@@ -1189,24 +1188,24 @@ namespace GARRETRA.Tasks.ItrmGallery
                     // places it in the folder resolved by the path check, and every extension by
                     // name.
                     StringBuilder addReportDefinition = new StringBuilder();
-                    addReportDefinition.Append(string.Format("<Document "));
+                    addReportDefinition.Append("<Document ");
                     addReportDefinition.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
                     addReportDefinition.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
-                    addReportDefinition.Append(string.Format("PublicType=\"ITReportDefinition\" "));
-                    addReportDefinition.Append(string.Format("TextRole=\"ITReportDefinition\" "));
-                    addReportDefinition.Append(string.Format("TextType=\"GARRETRA\" "));
-                    addReportDefinition.Append(string.Format("UsageVersion=\"1000000\" "));
-                    addReportDefinition.Append(string.Format("> "));
-                    addReportDefinition.Append(string.Format("<Notes>"));
-                    addReportDefinition.Append(string.Format("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" "));
+                    addReportDefinition.Append("PublicType=\"ITReportDefinition\" ");
+                    addReportDefinition.Append("TextRole=\"ITReportDefinition\" ");
+                    addReportDefinition.Append("TextType=\"GARRETRA\" ");
+                    addReportDefinition.Append("UsageVersion=\"1000000\" ");
+                    addReportDefinition.Append("> ");
+                    addReportDefinition.Append("<Notes>");
+                    addReportDefinition.Append("<TextStore TextRole=\"SourceCode\" TextType=\"GARRETRA\" ");
                     addReportDefinition.Append(string.Format("Name=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryReportDefinitionName)));
                     addReportDefinition.Append(string.Format("Desc=\"{0}\" ", XmlEscape(GalleryTaskModel.GalleryTaskState.GalleryTaskDescription)));
                     addReportDefinition.Append(string.Format("StoredText=\"{0}\"/>", ITRMCleanGARRETRACode(XmlEscape(theMasterCode.ToString()))));
-                    addReportDefinition.Append(string.Format("</Notes>"));
+                    addReportDefinition.Append("</Notes>");
                     // GalleryTaskReportFolderID is set only by a successful
                     // IsValidGalleryMetadataPath.
                     addReportDefinition.Append(string.Format("<Trees><Tree ObjRef=\"{0}\" /></Trees>", GalleryTaskModel.GalleryTaskState.GalleryTaskReportFolderID));
-                    addReportDefinition.Append(string.Format("<Extensions>"));
+                    addReportDefinition.Append("<Extensions>");
 
                     if (_settings.UseSuppliedAuthor)
                     {
@@ -1228,8 +1227,8 @@ namespace GARRETRA.Tasks.ItrmGallery
                     addReportDefinition.Append(string.Format("<Extension Name=\"DataSource\" Value=\"{0}\" />", XmlEscape(theDataSource.ToString())));
                     addReportDefinition.Append(string.Format("<Extension Name=\"ExpireAfter\" Value=\"{0}\" />", GalleryTaskModel.GalleryTaskState.GalleryReportAgingPeriod.ToString()));
 
-                    addReportDefinition.Append(string.Format("</Extensions>"));
-                    addReportDefinition.Append(string.Format("</Document>"));
+                    addReportDefinition.Append("</Extensions>");
+                    addReportDefinition.Append("</Document>");
 
                     XmlDocument addReportDefinitionXMLDoc = new XmlDocument();
                     // Parsing the assembled document checks that it is well-formed before
@@ -1252,7 +1251,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 
                     if (!_runningInBatch)
                     {
-                        MessageBox.Show((Strings.GalleryWizard_FinishedAddMessage));
+                        MessageBox.Show(Strings.GalleryWizard_FinishedAddMessage);
                     }
                     else
                     {
@@ -1264,7 +1263,7 @@ namespace GARRETRA.Tasks.ItrmGallery
                 {
                     if (!_runningInBatch)
                     {
-                        MessageBox.Show((Strings.GalleryWizard_ProblemAddingMetadataMessage + " " + e.Message));
+                        MessageBox.Show(Strings.GalleryWizard_ProblemAddingMetadataMessage + " " + e.Message);
                     }
                     else
                     {
@@ -1327,9 +1326,7 @@ namespace GARRETRA.Tasks.ItrmGallery
         /// </summary>
         internal static string RemoveMapName(string dataPathIncludingMapName)
         {
-            string dataWithoutMapName = "";
-            dataWithoutMapName = dataPathIncludingMapName.Substring(0, dataPathIncludingMapName.LastIndexOf("/"));
-            return dataWithoutMapName;
+            return dataPathIncludingMapName.Substring(0, dataPathIncludingMapName.LastIndexOf("/"));
 
         }
 
@@ -1452,7 +1449,7 @@ namespace GARRETRA.Tasks.ItrmGallery
             StreamReader srd = new StreamReader(strm);
 
             string thisLine = "";
-            string CapturedStatement = "";
+            string capturedStatement = "";
 
             // walk the string, changing as we go
             while (srd.Peek() != -1)
@@ -1465,18 +1462,18 @@ namespace GARRETRA.Tasks.ItrmGallery
                     {
                         if (thisLine.Contains(";"))
                         {
-                            CapturedStatement = CapturedStatement + thisLine + "\r\n";
+                            capturedStatement = capturedStatement + thisLine + "\r\n";
                             foundBlockEnd = true;
                         }
                         else
                         {
-                            CapturedStatement += thisLine;
+                            capturedStatement += thisLine;
                             thisLine = srd.ReadLine();
                         }
                     }
                 }
             }
-            return CapturedStatement.ToString();
+            return capturedStatement;
         }
 
         /// <summary>
