@@ -922,7 +922,7 @@ namespace GARRETRA.Tasks.ItrmGallery
 					if (node != null)
 					{
 						string assemblyName = node.Attributes["TaskAssembly"].InnerText;
-						if (assemblyName.Contains("ITRMGallery") || assemblyName.Contains("ItrmGallery"))
+						if (assemblyName.Contains(GalleryState.ITRMGALLERY_TASKNAME1) || assemblyName.Contains(GalleryState.ITRMGALLERY_TASKNAME2))
 						{
 							isAnITRMGalleryReportTask = true;
 						}

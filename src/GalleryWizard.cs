@@ -145,8 +145,8 @@ namespace GARRETRA.Tasks.ItrmGallery
                 ITRMHelper itrmutil = new ITRMHelper(GalleryTaskModel.Consumer);
 
                 List<string> checkTaskList = new List<string>();
-                checkTaskList.Add("ITRMGallery");
-                checkTaskList.Add("ItrmGallery");
+                checkTaskList.Add(GalleryState.ITRMGALLERY_TASKNAME1);
+                checkTaskList.Add(GalleryState.ITRMGALLERY_TASKNAME2);
                 if (!itrmutil.ProcessFlowHasValidTaskForITRMGallery(checkTaskList))
                 {
                     MessageBox.Show(Strings.GalleryWizard_NeedValidTaskMessage);
